@@ -25,10 +25,13 @@ public class HUD : MonoBehaviour
 			gameOverTimer += Time.deltaTime;
 		}
 		
-		// Once the game is over, any fire button or Escape returns to the menu at once.
+		// Once the game is over, any fire button or Escape hands the game's score and wave to the score
+		// submission and opens it.
 		if (Game.game.gameOver && (Input.GetButtonDown("Fire1") || Input.GetButtonDown("Fire2") || Input.GetButtonDown("Fire3") || Input.GetKeyDown(KeyCode.Escape)))
 		{
-			SceneManager.LoadScene("StartMenu");
+			SubmitScoreGUI.score = Game.game.score;
+			SubmitScoreGUI.level = Game.game.wave;
+			SceneManager.LoadScene("SubmitScore");
 		}
 		
 		if (messageTimer > 0)

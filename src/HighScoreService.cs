@@ -189,6 +189,7 @@ public class HighScoreService {
 		if (errorNode != null) {			
 			string lastErrorS = errorNode.GetValue("_text");
 			int.TryParse(lastErrorS, out lastError);
+			SetErrorText(lastError);
 		} else {			
 			XMLNode successNode = node.GetNode("Success>0");
 			if (successNode != null) {

@@ -26,7 +26,7 @@ public class SceneManager : MonoBehaviour
 			if (destroyMusic)
 			{
 				var music = FindObjectOfType(typeof(MenuMusic)) as MenuMusic;
-				Destroy(music);
+				Destroy(music.gameObject);
 			}
 			LoadLevel(scene);
 		}
@@ -69,7 +69,7 @@ public class SceneManager : MonoBehaviour
 					if (destroyMusic)
 					{
 						var nextRoomMusic = FindObjectOfType(typeof(MenuMusic)) as MenuMusic;
-						Destroy(nextRoomMusic);								
+						Destroy(nextRoomMusic.gameObject);								
 					}
 
 					LoadLevel(nextScene);

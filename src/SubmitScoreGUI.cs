@@ -85,7 +85,7 @@ public class SubmitScoreGUI : MonoBehaviour
                 if (destroyMusic)
                 {
                     var nextRoomMusic = FindObjectOfType(typeof(MenuMusic)) as MenuMusic;
-                    Destroy(nextRoomMusic);
+                    Destroy(nextRoomMusic.gameObject);
                 }
                 Application.LoadLevel(nextScene);
             }
