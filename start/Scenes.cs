@@ -194,6 +194,8 @@ public static class Scenes
 		GameObject hud = new GameObject("HUD");
 		(hud.AddComponent(typeof(HUD)) as HUD).guiSkin = skin;
 		Transitions(hud, true);
+		// Title is chosen while the game is paused, at time scale 0.
+		(hud.GetComponent(typeof(SceneTransition)) as SceneTransition).runWhenPaused = true;
 		GameObject backdrop = new GameObject("Backdrop");
 		backdrop.AddComponent(typeof(BackdropRotator));
 		backdrop.AddComponent(typeof(MeshRenderer));
