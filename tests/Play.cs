@@ -16,6 +16,7 @@ static class Play
 	public static void Begin(string scene, float streamSeconds = 0)
 	{
 		UseProxy(service);
+		UnityEngine.Random.seed = 0;
 		Player.output = new StringWriter();
 		Player.Reset();
 		Player.streamSeconds = streamSeconds;

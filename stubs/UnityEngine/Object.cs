@@ -137,18 +137,21 @@ namespace UnityEngine
 		/// <summary>A live, active object of the current scene, kept-through-loads objects included.</summary>
 		public static Object FindObjectOfType(Type type)
 		{
+			Object[] found = FindObjectsOfType(type);
+			return found.Length > 0 ? found[0] : null;
+		}
+
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			List<Object> found = new List<Object>();
 			foreach (GameObject go in Player.objects)
 			{
 				if (go.active && !go.destroyed)
 				{
-					Component component = go.GetComponent(type);
-					if (component != null)
-					{
-						return component;
-					}
+					found.AddRange(Array.FindAll(go.components.ToArray(), delegate(Component c) { return !c.destroyed && type.IsInstanceOfType(c); }));
 				}
 			}
-			return null;
+			return found.ToArray();
 		}
 
 		/// <summary>Given a component or a GameObject, keeps that whole GameObject through level loads.</summary>
