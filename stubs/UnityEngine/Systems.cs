@@ -19,7 +19,7 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		Backspace, Return, Escape, LeftBracket, RightBracket, LeftArrow, RightArrow, LeftAlt, M, P, Z,
+		Escape, LeftBracket, RightBracket, LeftArrow, RightArrow, LeftAlt, M, P, Z,
 	}
 
 	/// <summary>Names are matched whatever their case and spacing: "escape" is KeyCode.Escape.</summary>
