@@ -242,12 +242,16 @@ namespace UnityEngine
 		static void Triggers()
 		{
 			List<SphereCollider> colliders = new List<SphereCollider>();
+			List<Vector3> centres = new List<Vector3>();
+			List<float> radii = new List<float>();
 			foreach (GameObject go in objects)
 			{
 				SphereCollider collider = go.active ? go.GetComponent(typeof(SphereCollider)) as SphereCollider : null;
 				if (collider != null)
 				{
 					colliders.Add(collider);
+					centres.Add(collider.transform.position);
+					radii.Add(Radius(collider));
 				}
 			}
 			HashSet<KeyValuePair<SphereCollider, SphereCollider>> now = new HashSet<KeyValuePair<SphereCollider, SphereCollider>>();
@@ -256,7 +260,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < colliders.Count; j++)
 				{
 					SphereCollider a = colliders[i], b = colliders[j];
-					if (a.transform.root != b.transform.root && (a.transform.position - b.transform.position).magnitude < Radius(a) + Radius(b))
+					if (a.transform.root != b.transform.root && (centres[i] - centres[j]).magnitude < radii[i] + radii[j])
 					{
 						KeyValuePair<SphereCollider, SphereCollider> pair = new KeyValuePair<SphereCollider, SphereCollider>(a, b);
 						now.Add(pair);
