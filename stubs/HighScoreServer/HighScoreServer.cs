@@ -14,7 +14,13 @@ using System.Threading;
 
 public static class HighScoreServer
 {
-	private static readonly List<string[]> entries = new List<string[]>();
+	private class Entry
+	{
+		public string game, name;
+		public int score1, score2;
+	}
+
+	private static readonly List<Entry> entries = new List<Entry>();
 
 	public static void Main(string[] args)
 	{
@@ -102,7 +108,7 @@ public static class HighScoreServer
 	/// <summary>The entry is n, s, t and g, DES-encrypted with the game's key and the IV in i.</summary>
 	private static string Submit(Dictionary<string, string> query)
 	{
-		string[] entry;
+		Entry entry = new Entry();
 		try
 		{
 			byte[] encrypted = Convert.FromBase64String(Get(query, "e"));
@@ -113,7 +119,10 @@ public static class HighScoreServer
 				des.Padding = PaddingMode.Zeros;
 				byte[] plain = des.CreateDecryptor().TransformFinalBlock(encrypted, 0, encrypted.Length);
 				Dictionary<string, string> fields = Query(Encoding.ASCII.GetString(plain).TrimEnd('\0'));
-				entry = new string[] { fields["g"], fields["n"], int.Parse(fields["s"]).ToString(), int.Parse(fields["t"]).ToString() };
+				entry.game = fields["g"];
+				entry.name = fields["n"];
+				entry.score1 = int.Parse(fields["s"]);
+				entry.score2 = int.Parse(fields["t"]);
 			}
 		}
 		catch (Exception)
@@ -124,9 +133,9 @@ public static class HighScoreServer
 		{
 			entries.Add(entry);
 			int rank = 1;
-			foreach (string[] other in entries)
+			foreach (Entry other in entries)
 			{
-				if (other[0] == entry[0] && int.Parse(other[2]) > int.Parse(entry[2]))
+				if (other.game == entry.game && other.score1 > entry.score1)
 				{
 					rank++;
 				}
@@ -140,11 +149,11 @@ public static class HighScoreServer
 		StringBuilder xml = new StringBuilder("<highScores>");
 		lock (entries)
 		{
-			List<string[]> table = entries.FindAll(delegate(string[] entry) { return entry[0] == game; });
-			table.Sort(delegate(string[] a, string[] b) { return int.Parse(b[2]).CompareTo(int.Parse(a[2])); });
+			List<Entry> table = entries.FindAll(delegate(Entry entry) { return entry.game == game; });
+			table.Sort(delegate(Entry a, Entry b) { return b.score1.CompareTo(a.score1); });
 			for (int i = 0; i < table.Count && i < quota; i++)
 			{
-				xml.Append("<score name=\"" + SecurityElement.Escape(table[i][1]) + "\" score1=\"" + table[i][2] + "\" score2=\"" + table[i][3] + "\"/>");
+				xml.Append("<score name=\"" + SecurityElement.Escape(table[i].name) + "\" score1=\"" + table[i].score1 + "\" score2=\"" + table[i].score2 + "\"/>");
 			}
 		}
 		return xml.Append("</highScores>").ToString();
