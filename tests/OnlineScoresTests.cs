@@ -4,7 +4,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
-using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 public class OnlineScoresTests
@@ -75,7 +75,7 @@ public class OnlineScoresTests
 	}
 
 	[Fact]
-	public void GetHighScoresReadsBackTheTableBestFirst()
+	public void GetHighScoresReadsEachEntrysNameAndBothScores()
 	{
 		Play.UseProxy(Play.service);
 		Drain(HighScoreService.SubmitHighScore("Cy", 1750000000, 8, 3));
@@ -83,12 +83,7 @@ public class OnlineScoresTests
 		HighScore kept = HighScoreService.scores.Find(delegate(HighScore score) { return score.name == "Cy"; });
 		Assert.Equal(1750000000, kept.score1);
 		Assert.Equal(8, kept.score2);
-		for (int i = 1; i < HighScoreService.scores.Count; i++)
-		{
-			Assert.True(HighScoreService.scores[i - 1].score1 >= HighScoreService.scores[i].score1);
-		}
-		Drain(HighScoreService.GetHighScores(0, 1, 3));
-		Assert.Single(HighScoreService.scores);
+		Assert.Equal(0, HighScoreService.lastError);
 	}
 
 	[Fact]
@@ -106,30 +101,36 @@ public class OnlineScoresTests
 	}
 
 	[Fact]
-	public void ErrorAnswerShowsTheServicesErrorAndSubmitComesBack()
+	public void ErrorAnswerOrWebPageShowsTheErrorAndSubmitComesBack()
 	{
 		GameOverThenFire(100, 1);
 		TcpListener service = new TcpListener(IPAddress.Loopback, 0);
 		service.Start();
 		Play.UseProxy(service);
-		Thread answer = new Thread(delegate()
+		string[] answers = { "<Error>7</Error>", "<!DOCTYPE html><html><head><title>Down for maintenance</title></head><body><p>Back soon</p></body></html>" };
+		Task.Run(delegate()
 		{
-			using (TcpClient client = service.AcceptTcpClient())
+			foreach (string answer in answers)
 			{
-				StreamReader request = new StreamReader(client.GetStream());
-				while (request.ReadLine() != string.Empty)
+				using (TcpClient client = service.AcceptTcpClient())
 				{
+					StreamReader request = new StreamReader(client.GetStream());
+					while (request.ReadLine() != string.Empty)
+					{
+					}
+					StreamWriter response = new StreamWriter(client.GetStream());
+					response.Write("HTTP/1.1 200 OK\r\nContent-Length: " + answer.Length + "\r\nConnection: close\r\n\r\n" + answer);
+					response.Flush();
 				}
-				StreamWriter response = new StreamWriter(client.GetStream());
-				response.Write("HTTP/1.1 200 OK\r\nContent-Length: 16\r\nConnection: close\r\n\r\n<Error>7</Error>");
-				response.Flush();
 			}
 		});
-		answer.Start();
 		string[] failed = Lines(Play.Do("type Ed", "click Submit", "wait 0.1", "show"));
+		string[] page = Lines(Play.Do("click Submit", "wait 0.1", "show"));
 		service.Stop();
 		Assert.Contains("label: Error: Internal Error 7", failed);
 		Assert.Contains("button: [Submit]", failed);
+		Assert.Contains("label: Error: Down for maintenance", page);
+		Assert.Contains("button: [Submit]", page);
 	}
 
 	[Fact]

@@ -78,7 +78,7 @@ public class XMLParser
 		open.Push(document);
 		XmlReaderSettings settings = new XmlReaderSettings();
 		settings.DtdProcessing = DtdProcessing.Ignore;
-		settings.ConformanceLevel = ConformanceLevel.Fragment;
+		settings.ConformanceLevel = ConformanceLevel.Auto;
 		try
 		{
 			using (XmlReader reader = XmlReader.Create(new StringReader(content), settings))

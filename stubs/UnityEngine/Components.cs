@@ -27,20 +27,8 @@ namespace UnityEngine
 
 	public class LineRenderer : Renderer
 	{
-		public Color startColor, endColor;
-		public float startWidth, endWidth;
-
-		public void SetColors(Color start, Color end)
-		{
-			startColor = start;
-			endColor = end;
-		}
-
-		public void SetWidth(float start, float end)
-		{
-			startWidth = start;
-			endWidth = end;
-		}
+		public void SetColors(Color start, Color end) { }
+		public void SetWidth(float start, float end) { }
 	}
 
 	public class MeshFilter : Component
@@ -66,13 +54,7 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		public int width, height;
-
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
+		public Texture2D(int width, int height) { }
 	}
 
 	public class TextMesh : Component
@@ -94,7 +76,6 @@ namespace UnityEngine
 
 	public enum AudioRolloffMode
 	{
-		Logarithmic = 0,
 		Linear = 1,
 	}
 
@@ -105,12 +86,11 @@ namespace UnityEngine
 		public AudioRolloffMode rolloffMode;
 		public float minDistance = 1;
 		public bool loop;
-		public bool playOnAwake = true;
 		public bool isPlaying { get; private set; }
 
 		internal override void OnAwake()
 		{
-			if (playOnAwake && clip != null)
+			if (clip != null)
 			{
 				Play();
 			}

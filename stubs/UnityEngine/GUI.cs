@@ -71,31 +71,16 @@ namespace UnityEngine
 
 	public class GUISkin : Object
 	{
-		public GUIStyle[] customStyles = new GUIStyle[0];
-
-		/// <summary>Names match whatever their case; an unknown name gets a plain style.</summary>
-		public GUIStyle GetStyle(string styleName)
-		{
-			foreach (GUIStyle style in customStyles)
-			{
-				if (string.Equals(style.name, styleName, System.StringComparison.OrdinalIgnoreCase))
-				{
-					return style;
-				}
-			}
-			return new GUIStyle { name = styleName };
-		}
 	}
 
 	public class GUIStyle
 	{
-		public string name = string.Empty;
 		public GUIStyleState normal = new GUIStyleState();
 
-		/// <summary>The style of that name in GUI.skin.</summary>
+		/// <summary>A plain style: the stand-in's skins hold no named styles.</summary>
 		public static implicit operator GUIStyle(string styleName)
 		{
-			return GUI.skin != null ? GUI.skin.GetStyle(styleName) : new GUIStyle { name = styleName };
+			return new GUIStyle();
 		}
 	}
 

@@ -19,7 +19,6 @@ namespace UnityEngine
 		public float magnitude { get { return (float)System.Math.Sqrt(x * x + y * y + z * z); } }
 
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 
 		internal N.Vector3 ToNumerics() { return new N.Vector3(x, y, z); }
 		internal static Vector3 From(N.Vector3 v) { return new Vector3(v.X, v.Y, v.Z); }

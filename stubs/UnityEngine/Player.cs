@@ -235,7 +235,7 @@ namespace UnityEngine
 			return scripts;
 		}
 
-		static bool Live(MonoBehaviour script) { return !script.destroyed && !script.gameObject.destroyed && script.gameObject.active && script.enabled; }
+		static bool Live(MonoBehaviour script) { return !script.destroyed && !script.gameObject.destroyed && script.gameObject.active; }
 
 		/// <summary>OnTriggerEnter goes to the scripts of both objects when two active sphere colliders begin to
 		/// overlap; colliders of one hierarchy never meet.</summary>
