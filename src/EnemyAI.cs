@@ -226,6 +226,8 @@ public class EnemyAI : MonoBehaviour, IEnemyAngle, IPlanetDamage
 		if (isWaveEnemy)
 		{
 			Game.game.ReportEnemyDestroyed();
+			// Cleared so that the respawn clear-out in Update does not report it a second time.
+			isWaveEnemy = false;
 		}
 		UnityEngine.Object.Destroy(gameObject);
 	}

@@ -212,9 +212,12 @@ public class PlayfieldTests
 	{
 		Game game = Play.Playfield();
 		PlayerController ship = Play.Find<PlayerController>();
-		Play.Spawn(game.enemies[0], 1, 0, 2.2f);
+		Play.Spawn(game.enemies[0], 1, 0, 2.2f).isWaveEnemy = true;
+		Play.Spawn(game.enemies[0], 1, Mathf.PI, 5).isWaveEnemy = true;
+		game.enemyCount += 2;
 		Play.Do("wait 1");
 		Assert.Equal(1, game.lives);
+		Assert.Equal(0, game.enemyCount);
 		Assert.False(ship.canMove);
 		Play.Do("wait 3");
 		Assert.True(ship.canMove);
