@@ -15,14 +15,6 @@ namespace UnityEngine
 		internal static List<string> drawn = new List<string>();
 		internal static string click;
 
-		internal static void Reset()
-		{
-			matrix = Matrix4x4.identity;
-			skin = null;
-			color = Color.white;
-			depth = 0;
-		}
-
 		public static void Label(Rect position, string text) { Label(position, text, new GUIStyle()); }
 
 		public static void Label(Rect position, string text, GUIStyle style)

@@ -212,7 +212,7 @@ namespace UnityEngine
 			{
 				if (script.started && Live(script))
 				{
-					GUI.Reset();
+					GUI.matrix = Matrix4x4.identity;
 					Send(script, method);
 				}
 			}
