@@ -273,7 +273,7 @@ public class Game : MonoBehaviour
 		waveStarted = false;
 		
 		// The wave % 10 rules take precedence. Remaining multiples of 5 are named on a 45-wave
-		// cycle matching GetEnemyType's wave/5 - 1 for waves 5..45 (types 0..8).
+		// cycle matching GetEnemyType's (wave/5 - 1) % 9 (types 0..8).
 		if (wave % 10 == 3)
 		{
 			hud.waveName = "Bombardment Wave";
@@ -530,7 +530,7 @@ public class Game : MonoBehaviour
 	public static int GetEnemyType(int wave, int groupCount)
 	{
 		// wave % 10 of 8, 3 and 6 draw from the drone, assault and fighter classes. Other
-		// multiples of 5 map straight to type wave/5 - 1.
+		// multiples of 5 map to type wave/5 - 1 on a 45-wave cycle: wave 50 is a drone wave again.
 		if ((wave % 10) == 8)
 		{
 			return GetDroneType(wave);
@@ -545,7 +545,7 @@ public class Game : MonoBehaviour
 		}
 		else if ( (wave % 5) == 0)
 		{
-			return wave/5 - 1;
+			return (wave/5 - 1) % 9;
 		}
 		else
 		{

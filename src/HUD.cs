@@ -120,7 +120,7 @@ public class HUD : MonoBehaviour
 				}
 				else
 				{			
-					GUI.color = new Color(1, 1, 1, Game.game.waveHintTimer);
+					GUI.color = new Color(1, 1, 1, Game.game.waveHintTimer * 2);
 				}
 				// Index stays in range: the timer is only set while waveHintIndex <
 				// waveHints.Length, and the index advances only when the timer runs out.

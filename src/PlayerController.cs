@@ -159,7 +159,7 @@ public class PlayerController : MonoBehaviour {
 		Game.game.speedDownTimer = 0;
 		
 		Instantiate(explosionPrefab, transform.position, Quaternion.identity);
-		Game.PlayAudioClip(explosionAudio, transform.position, fireVolume);
+		Game.PlayAudioClip(explosionAudio, transform.position, explosionVolume);
 		foreach (Transform child in transform) {
 			child.gameObject.SetActiveRecursively(false);
 		}

@@ -34,6 +34,9 @@ public class WaveRulesTests
 		}
 		Assert.Equal(2, Game.GetEnemyType(15, 1));
 		Assert.Equal(8, Game.GetEnemyType(45, 1));
+		// Past wave 45 the cycle starts again: a drone wave, then a bomber wave, as EndWave names them.
+		Assert.Equal(0, Game.GetEnemyType(50, 1));
+		Assert.Equal(1, Game.GetEnemyType(55, 1));
 	}
 
 	[Fact]
