@@ -149,7 +149,7 @@ public class DecoyAI : EnemyAI, IColorFire, IAlerted
 	private void Fire()
 	{
 		GameObject gameObject = (GameObject)Object.Instantiate(laserPrefab, Vector3.zero, Quaternion.identity);
-		gameObject.layer = 10;
+		gameObject.layer = Layers.EnemyFire;
 		EnemyLaserAI enemyLaserAI = gameObject.GetComponent(typeof(EnemyLaserAI)) as EnemyLaserAI;
 		if (enemyLaserAI != null)
 		{

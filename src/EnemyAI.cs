@@ -24,9 +24,9 @@ public class EnemyAI : MonoBehaviour, IEnemyAngle, IPlanetDamage
 
 	public bool canCollide = true;
 
-	public int canCollideLayer = 11;
+	public int canCollideLayer = Layers.Enemy;
 
-	public int cantCollideLayer = 12;
+	public int cantCollideLayer = Layers.Neutral;
 
 	public bool canHarmPlanet = true;
 
@@ -147,17 +147,17 @@ public class EnemyAI : MonoBehaviour, IEnemyAngle, IPlanetDamage
 		{
 			return;
 		}
-		if (canHarmPlanet && other.gameObject.layer == 13)
+		if (canHarmPlanet && other.gameObject.layer == Layers.Planet)
 		{
 			Explode();
 		}
-		if (canHarmPlayer && other.gameObject.layer == 8)
+		if (canHarmPlayer && other.gameObject.layer == Layers.Player)
 		{
 			Explode();
 		}
 		// A shot only hurts when its colour matches, or when this enemy has colour 0. The shot is
 		// removed either way.
-		if (canBeShotDown && other.gameObject.layer == 9)
+		if (canBeShotDown && other.gameObject.layer == Layers.PlayerFire)
 		{
 			IColorFire colorFire = other.gameObject.GetComponent(typeof(IColorFire)) as IColorFire;
 			if (colorFire != null)

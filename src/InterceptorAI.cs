@@ -84,7 +84,7 @@ public class InterceptorAI : EnemyAI, IColorFire {
 	void Fire()
 	{
 		GameObject laserO = (GameObject)Instantiate(laserPrefab, Vector3.zero, Quaternion.identity);
-		laserO.layer = 10;
+		laserO.layer = Layers.EnemyFire;
 		EnemyLaserAI laser = laserO.GetComponent(typeof(EnemyLaserAI)) as EnemyLaserAI;
 		if (laser != null) {
 			laser.color = color;

@@ -26,14 +26,14 @@ public class PlanetAI : MonoBehaviour {
 	void OnTriggerEnter(Collider other)
 	{		
 		if (canCollide) {
-			if (other.gameObject.layer == 11 || other.gameObject.layer == 14) {// enemy laser or meteor
+			if (other.gameObject.layer == Layers.Enemy || other.gameObject.layer == Layers.EnemyBomb) {
 				IPlanetDamage planetDamage = other.gameObject.GetComponent(typeof(IPlanetDamage)) as IPlanetDamage;
 				if (planetDamage != null) {
 					LosePopulation(planetDamage);   
 				}
 			}
 			
-			if (other.gameObject.layer == 10) {// node
+			if (other.gameObject.layer == Layers.EnemyFire) {
 				Destroy(other.gameObject);//nodes have their own life time, so this may never happen
 			}
 		}

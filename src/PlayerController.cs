@@ -119,17 +119,17 @@ public class PlayerController : MonoBehaviour {
 	void LateUpdate()
 	{
 		if (canCollide) {
-			gameObject.layer = 8;//PlayerNode
+			gameObject.layer = Layers.Player;
 		}
 		else {
-			gameObject.layer = 12;//PlayerNodeDead
+			gameObject.layer = Layers.Neutral;
 		}	
 	}
 	
 	void OnTriggerEnter(Collider other)
 	{
 		if (canCollide) {
-			if (other.gameObject.layer == 10 || other.gameObject.layer == 11) {// if node (node or laser?)
+			if (other.gameObject.layer == Layers.EnemyFire || other.gameObject.layer == Layers.Enemy) {
 				if (invincibilityTimer <= 0) {
 					Explode();
 				}
@@ -140,7 +140,7 @@ public class PlayerController : MonoBehaviour {
 	void FireLaser(int color, float  angleOffset)
 	{
 		GameObject laserO = (GameObject)Instantiate(laserPrefab, Vector3.zero, Quaternion.identity);
-		laserO.layer = 9;
+		laserO.layer = Layers.PlayerFire;
 		LaserAI laser = laserO.GetComponent(typeof(LaserAI)) as LaserAI;
 		if (laser != null) {
 			laser.color = color;

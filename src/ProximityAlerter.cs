@@ -5,7 +5,7 @@ public class ProximityAlerter : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider other)
 	{
-		if (other.gameObject.layer == 9 && alertTarget != null) {// laser?
+		if (other.gameObject.layer == Layers.PlayerFire && alertTarget != null) {
 			alertTarget.Alert(other.gameObject);
 		}
 	}
