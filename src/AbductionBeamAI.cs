@@ -15,7 +15,7 @@ public class AbductionBeamAI : EnemyAI
 	public void Stop()
 	{
 		isStopping = true;
-		Object.Destroy(gameObject, 1f);
+		Destroy(gameObject, 1f);
 	}
 
 	protected override void OnStart()

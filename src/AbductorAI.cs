@@ -49,10 +49,10 @@ public class AbductorAI : EnemyAI, IColorFire, IAlerted
 			{
 				do
 				{
-					GameObject gameObject = alertObjects[0];
-					if (gameObject != null)
+					GameObject alertObject = alertObjects[0];
+					if (alertObject != null)
 					{
-						laserAI = (gameObject.GetComponent(typeof(LaserAI)) as LaserAI);
+						laserAI = alertObject.GetComponent(typeof(LaserAI)) as LaserAI;
 					}
 					if (laserAI == null)
 					{
@@ -68,7 +68,7 @@ public class AbductorAI : EnemyAI, IColorFire, IAlerted
 						continue;
 					}
 					angleDiff = Game.GetAngleDiff(laserAI.angle, angle);
-					if (angleDiff > 0.523598789f || angleDiff < -0.523598789f)
+					if (angleDiff > Mathf.PI / 6f || angleDiff < -Mathf.PI / 6f)
 					{
 						alertObjects.RemoveAt(0);
 						laserAI = null;
@@ -92,7 +92,7 @@ public class AbductorAI : EnemyAI, IColorFire, IAlerted
 				{
 					angleDiff = 1f;
 				}
-				angle += speed * Time.deltaTime * 0.67f / (0f - angleDiff);
+				angle += speed * Time.deltaTime * 0.67f / -angleDiff;
 				// The next block still pulls in by speed, so the net change while dodging is an
 				// inward drift of 0.5 * speed.
 				distance += speed * Time.deltaTime * 0.5f;
@@ -116,7 +116,7 @@ public class AbductorAI : EnemyAI, IColorFire, IAlerted
 			}
 			// Angle is in radians, clockwise from straight up; Euler z is in degrees,
 			// counter-clockwise, hence the negation.
-			base.transform.rotation = Quaternion.Euler(0f, 0f, (0f - angle) * 180f / Mathf.PI);
+			transform.rotation = Quaternion.Euler(0f, 0f, -angle * 180f / Mathf.PI);
 		}
 	}
 
@@ -142,8 +142,8 @@ public class AbductorAI : EnemyAI, IColorFire, IAlerted
 	{
 		// Fields set right after Instantiate are in place before the beam's Start runs, so its
 		// first position and colour use them.
-		GameObject gameObject = Object.Instantiate(beamPrefab, base.transform.position, Quaternion.identity) as GameObject;
-		beam = (gameObject.GetComponent(typeof(AbductionBeamAI)) as AbductionBeamAI);
+		GameObject beamObject = Instantiate(beamPrefab, transform.position, Quaternion.identity) as GameObject;
+		beam = beamObject.GetComponent(typeof(AbductionBeamAI)) as AbductionBeamAI;
 		if (beam != null)
 		{
 			beam.angle = angle;

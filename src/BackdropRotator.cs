@@ -10,7 +10,7 @@ public class BackdropRotator : MonoBehaviour
 	{
 		// Each band of five waves has a base material and the next one as an overlay. For example,
 		// waves 5 to 9 use entries 1 and 2, wrapping around the array.
-		gameObject.renderer.materials = new Material[2]
+		gameObject.renderer.materials = new Material[]
 		{
 			Game.game.backdropMaterials[lastWave / 5 % Game.game.backdropMaterials.Length],
 			Game.game.backdropMaterials[(lastWave / 5 + 1) % Game.game.backdropMaterials.Length]
@@ -43,7 +43,7 @@ public class BackdropRotator : MonoBehaviour
 			{
 				// After the fade the pair moves up one band, so the old overlay becomes the opaque
 				// base.
-				gameObject.renderer.materials = new Material[2]
+				gameObject.renderer.materials = new Material[]
 				{
 					Game.game.backdropMaterials[lastWave / 5 % Game.game.backdropMaterials.Length],
 					Game.game.backdropMaterials[(lastWave / 5 + 1) % Game.game.backdropMaterials.Length]

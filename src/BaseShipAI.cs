@@ -19,7 +19,7 @@ public class BaseShipAI : EnemyAI, IColorFire
 		// Gives -1 or +1 at random, which sets the orbit direction.
 		directionMod = UnityEngine.Random.Range(0, 2) * 2 - 1;
 		// Lifetime shrinks as enemy speed grows, e.g. 2 s at speed 2.
-		Object.Destroy(gameObject, 4f / Game.game.enemySpeed);
+		Destroy(gameObject, 4f / Game.game.enemySpeed);
 	}
 
 	protected override void OnUpdate()
@@ -27,7 +27,7 @@ public class BaseShipAI : EnemyAI, IColorFire
 		if (canMove)
 		{
 			angle += speed * Time.deltaTime * 0.67f * directionMod;
-			base.transform.rotation = Quaternion.Euler(0f, 0f, (0f - angle) * 180f / Mathf.PI);
+			transform.rotation = Quaternion.Euler(0f, 0f, -angle * 180f / Mathf.PI);
 		}
 	}
 
@@ -36,9 +36,9 @@ public class BaseShipAI : EnemyAI, IColorFire
 		int powerUpIndex = 0;
 		// A power-up that is already running gets weight 1, otherwise 3. With speed-down active
 		// the odds are 1/7, 3/7 and 3/7.
-		int speedDownWeight = (!(Game.game.speedDownTimer > 0f)) ? 3 : 1;
-		int doubleFireWeight = (!(Game.playerController.doubleFireTimer > 0f)) ? 3 : 1;
-		int rapidFireWeight = (!(Game.playerController.rapidFireTimer > 0f)) ? 3 : 1;
+		int speedDownWeight = (Game.game.speedDownTimer > 0f) ? 1 : 3;
+		int doubleFireWeight = (Game.playerController.doubleFireTimer > 0f) ? 1 : 3;
+		int rapidFireWeight = (Game.playerController.rapidFireTimer > 0f) ? 1 : 3;
 		int max = speedDownWeight + doubleFireWeight + rapidFireWeight;
 		// The roll is below max, so exactly one branch matches.
 		int roll = UnityEngine.Random.Range(0, max);
@@ -55,8 +55,8 @@ public class BaseShipAI : EnemyAI, IColorFire
 			powerUpIndex = 2;
 		}
 		// Spawned at the origin; EnemyAI.Start places it from the angle and distance set below.
-		GameObject gameObject = Object.Instantiate(Game.game.powerUps[powerUpIndex], Vector3.zero, Quaternion.identity) as GameObject;
-		EnemyAI enemyAI = gameObject.GetComponent(typeof(EnemyAI)) as EnemyAI;
+		GameObject powerUp = Instantiate(Game.game.powerUps[powerUpIndex], Vector3.zero, Quaternion.identity) as GameObject;
+		EnemyAI enemyAI = powerUp.GetComponent(typeof(EnemyAI)) as EnemyAI;
 		if (enemyAI != null)
 		{
 			enemyAI.angle = angle;

@@ -16,7 +16,7 @@ public class BombAI : EnemyAI, IColorFire
 	{
 		// Spin comes from level time, so all bombs turn in step at 250 degrees per second whatever
 		// their angle.
-		base.transform.rotation = Quaternion.Euler(0f, 0f, Time.timeSinceLevelLoad * 250f);
+		transform.rotation = Quaternion.Euler(0f, 0f, Time.timeSinceLevelLoad * 250f);
 	}
 
 	protected override void OnUpdate()
@@ -24,7 +24,7 @@ public class BombAI : EnemyAI, IColorFire
 		if (canMove)
 		{
 			distance -= speed * Time.deltaTime;
-			base.transform.rotation = Quaternion.Euler(0f, 0f, Time.timeSinceLevelLoad * 250f);
+			transform.rotation = Quaternion.Euler(0f, 0f, Time.timeSinceLevelLoad * 250f);
 		}
 	}
 }

@@ -26,7 +26,7 @@ public class BomberAI : EnemyAI, IColorFire
 
 	protected override void OnStart()
 	{
-		base.transform.rotation = Quaternion.Euler(0f, 0f, Time.timeSinceLevelLoad * 150f);
+		transform.rotation = Quaternion.Euler(0f, 0f, Time.timeSinceLevelLoad * 150f);
 		// OnStart runs once per instance, so the scaling is applied only once.
 		fireCooldown /= Game.game.enemySpeed;
 		directionMod = UnityEngine.Random.Range(0, 2) * 2 - 1;
@@ -53,7 +53,7 @@ public class BomberAI : EnemyAI, IColorFire
 				angle += speed * Time.deltaTime * 0.67f * directionMod;
 			}
 			// Spin comes from level time, at 150 degrees per second.
-			base.transform.rotation = Quaternion.Euler(0f, 0f, Time.timeSinceLevelLoad * 150f);
+			transform.rotation = Quaternion.Euler(0f, 0f, Time.timeSinceLevelLoad * 150f);
 		}
 	}
 
@@ -72,8 +72,8 @@ public class BomberAI : EnemyAI, IColorFire
 
 	private void Fire()
 	{
-		GameObject gameObject = Object.Instantiate(bombPrefab, base.transform.position, Quaternion.identity) as GameObject;
-		BombAI bombAI = gameObject.GetComponent(typeof(BombAI)) as BombAI;
+		GameObject bomb = Instantiate(bombPrefab, transform.position, Quaternion.identity) as GameObject;
+		BombAI bombAI = bomb.GetComponent(typeof(BombAI)) as BombAI;
 		if (bombAI != null)
 		{
 			// Set before the bomb's Start runs, so it spawns below the bomber's current angle.

@@ -69,10 +69,10 @@ public class DecoyAI : EnemyAI, IColorFire, IAlerted
 				// unlike the abductor, its distance is not checked.
 				do
 				{
-					GameObject gameObject = alertObjects[0];
-					if (gameObject != null)
+					GameObject alertObject = alertObjects[0];
+					if (alertObject != null)
 					{
-						laserAI = (gameObject.GetComponent(typeof(LaserAI)) as LaserAI);
+						laserAI = alertObject.GetComponent(typeof(LaserAI)) as LaserAI;
 					}
 					if (laserAI == null)
 					{
@@ -80,7 +80,7 @@ public class DecoyAI : EnemyAI, IColorFire, IAlerted
 						continue;
 					}
 					angleDiff = Game.GetAngleDiff(laserAI.angle, angle);
-					if (angleDiff > 0.523598789f || angleDiff < -0.523598789f)
+					if (angleDiff > Mathf.PI / 6f || angleDiff < -Mathf.PI / 6f)
 					{
 						alertObjects.RemoveAt(0);
 						laserAI = null;
@@ -104,7 +104,7 @@ public class DecoyAI : EnemyAI, IColorFire, IAlerted
 				{
 					angleDiff = 1f;
 				}
-				angle += speed * Time.deltaTime * 0.67f / (0f - angleDiff);
+				angle += speed * Time.deltaTime * 0.67f / -angleDiff;
 			}
 			else
 			{
@@ -114,7 +114,7 @@ public class DecoyAI : EnemyAI, IColorFire, IAlerted
 			movementTimer += Time.deltaTime;
 			// Two cosines bob the radius between 2 and 5 around 3.5.
 			distance = 3.5f + Mathf.Cos(movementTimer * movementWave1) * 0.5f + Mathf.Cos(movementTimer * movementWave2);
-			base.transform.rotation = Quaternion.Euler(0f, 0f, (0f - angle) * 180f / Mathf.PI);
+			transform.rotation = Quaternion.Euler(0f, 0f, -angle * 180f / Mathf.PI);
 			if (movementTimer > 50f && !warnGettingMad)
 			{
 				Game.hud.message = "WARNING!!! Enemy Power Up Detected! Destroy Enemies NOW!!!";
@@ -148,9 +148,9 @@ public class DecoyAI : EnemyAI, IColorFire, IAlerted
 
 	private void Fire()
 	{
-		GameObject gameObject = (GameObject)Object.Instantiate(laserPrefab, Vector3.zero, Quaternion.identity);
-		gameObject.layer = Layers.EnemyFire;
-		EnemyLaserAI enemyLaserAI = gameObject.GetComponent(typeof(EnemyLaserAI)) as EnemyLaserAI;
+		GameObject laserObject = (GameObject)Instantiate(laserPrefab, Vector3.zero, Quaternion.identity);
+		laserObject.layer = Layers.EnemyFire;
+		EnemyLaserAI enemyLaserAI = laserObject.GetComponent(typeof(EnemyLaserAI)) as EnemyLaserAI;
 		if (enemyLaserAI != null)
 		{
 			enemyLaserAI.color = color;
@@ -166,7 +166,7 @@ public class DecoyAI : EnemyAI, IColorFire, IAlerted
 		}
 		fireCooldownTimer = fireCooldown;
 		// Shots that hit nothing are removed after 3 s.
-		Object.DestroyObject(gameObject, 3f);
-		Game.PlayAudioClip(fireAudio, base.transform.position, fireVolume);
+		DestroyObject(laserObject, 3f);
+		Game.PlayAudioClip(fireAudio, transform.position, fireVolume);
 	}
 }

@@ -86,7 +86,7 @@ public class EnemyAI : MonoBehaviour, IEnemyAngle, IPlanetDamage
 	{
 		// Speed is scaled before OnStart, so subclasses see the scaled value.
 		speed *= Game.game.enemySpeed;
-		base.transform.rotation = Quaternion.Euler(0f, 0f, (0f - angle) * 180f / Mathf.PI);
+		transform.rotation = Quaternion.Euler(0f, 0f, -angle * 180f / Mathf.PI);
 		OnStart();
 		SetPositionAndScale();
 		// Set after OnStart, so any health change made there is overwritten.
@@ -100,7 +100,7 @@ public class EnemyAI : MonoBehaviour, IEnemyAngle, IPlanetDamage
 		// count stays consistent.
 		if (Game.playerController.respawnTimer > 0f)
 		{
-			UnityEngine.Object.Destroy(gameObject);
+			Destroy(gameObject);
 			if (isWaveEnemy)
 			{
 				Game.game.ReportEnemyDestroyed();
@@ -168,20 +168,20 @@ public class EnemyAI : MonoBehaviour, IEnemyAngle, IPlanetDamage
 					TakeDamage(color);
 				}
 			}
-			UnityEngine.Object.Destroy(other.gameObject);
+			Destroy(other.gameObject);
 		}
 	}
 
 	private void SetPositionAndScale()
 	{
 		// A sine for x and a cosine for y put angle 0 at the top and increase clockwise.
-		base.transform.position = new Vector3(Mathf.Sin(angle) * distance, Mathf.Cos(angle) * distance, -2f);
+		transform.position = new Vector3(Mathf.Sin(angle) * distance, Mathf.Cos(angle) * distance, -2f);
 		if (scaleIsDistanceBased)
 		{
 			// Lerp clamps, so size runs from maxSize at the centre to minSize at distance 5 and
 			// beyond. At 2.5 with defaults it is 0.175.
 			size = Mathf.Lerp(maxSize, minSize, distance / 5f);
-			base.transform.localScale = new Vector3(size, size, size);
+			transform.localScale = new Vector3(size, size, size);
 		}
 	}
 
@@ -204,22 +204,22 @@ public class EnemyAI : MonoBehaviour, IEnemyAngle, IPlanetDamage
 		canCollide = false;
 		if (explosionPrefab != null)
 		{
-			UnityEngine.Object.Instantiate(explosionPrefab, base.transform.position, Quaternion.identity);
+			Instantiate(explosionPrefab, transform.position, Quaternion.identity);
 		}
-		foreach (Transform child in base.transform)
+		foreach (Transform child in transform)
 		{
 			// Children are hidden at once, since the object itself lingers until the deferred
 			// Destroy.
 			child.gameObject.SetActiveRecursively(false);
 		}
-		Game.PlayAudioClip(explosionAudio, base.transform.position, explosionVolume);
+		Game.PlayAudioClip(explosionAudio, transform.position, explosionVolume);
 		Game.game.score += points;
 		if (points >= 100)
 		{
-			GameObject floater = (GameObject)UnityEngine.Object.Instantiate(Game.game.pointsFloaterPrefab, base.transform.position, Quaternion.identity);
+			GameObject floater = (GameObject)Instantiate(Game.game.pointsFloaterPrefab, transform.position, Quaternion.identity);
 			TextMesh textMesh = (TextMesh)floater.GetComponent(typeof(TextMesh));
 			textMesh.text = points.ToString();
-			UnityEngine.Object.Destroy(floater, 1.5f);
+			Destroy(floater, 1.5f);
 		}
 		// Called before Destroy, so subclasses can still read angle, distance and beam.
 		OnExplode();
@@ -229,7 +229,7 @@ public class EnemyAI : MonoBehaviour, IEnemyAngle, IPlanetDamage
 			// Cleared so that the respawn clear-out in Update does not report it a second time.
 			isWaveEnemy = false;
 		}
-		UnityEngine.Object.Destroy(gameObject);
+		Destroy(gameObject);
 	}
 
 	private void TakeDamage(int fireColor)
@@ -241,7 +241,7 @@ public class EnemyAI : MonoBehaviour, IEnemyAngle, IPlanetDamage
 		}
 		else
 		{
-			Game.PlayAudioClip(hitAudio, base.transform.position, hitVolume);
+			Game.PlayAudioClip(hitAudio, transform.position, hitVolume);
 		}
 	}
 }
