@@ -71,15 +71,15 @@ public class FighterAI : EnemyAI , IColorFire {
 	{
 		GameObject go = (GameObject)Instantiate(laserPrefab, Vector3.zero, Quaternion.identity);
 		go.layer = Layers.EnemyFire;
-		EnemyLaserAI cs = go.GetComponent(typeof(EnemyLaserAI)) as EnemyLaserAI;
-		if (cs != null)
+		EnemyLaserAI laser = go.GetComponent(typeof(EnemyLaserAI)) as EnemyLaserAI;
+		if (laser != null)
 		{
-			cs.color = color;
-			cs.angle = angle;
-			cs.distance = distance;
-			cs.speed *= Game.game.enemySpeed * 2;
+			laser.color = color;
+			laser.angle = angle;
+			laser.distance = distance;
+			laser.speed *= Game.game.enemySpeed * 2;
 			if (isMad)
-				cs.speed *= 3;
+				laser.speed *= 3;
 		}
 		
 		fireCooldownTimer = fireCooldown;

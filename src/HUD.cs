@@ -156,7 +156,7 @@ public class HUD : MonoBehaviour
 
 			if (Game.game.gameOver)
 			{
-				scaleFactor *= 1 + (gameOverTimer * 1);
+				scaleFactor *= 1 + gameOverTimer;
 				GUI.matrix = Matrix4x4.TRS(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0), Quaternion.identity, new Vector3(scaleFactor, scaleFactor, 1));
 				GUI.Label(new Rect(-200,-25,400,50), "Game Over", "scoreCentered");
 			}
@@ -195,7 +195,7 @@ public class HUD : MonoBehaviour
 	private void DrawTimer(float timer, int index, float y) 
 	{
 		// Truncates, so 4.9 s shows 4.
-		int timerInt1 = (int)timer;
+		int timerSeconds = (int)timer;
 		if (timer > 5)
 		{	
 			GUI.color = Color.white;
@@ -207,6 +207,6 @@ public class HUD : MonoBehaviour
 			GUI.color = new Color(1, 1, 1, (Mathf.Sin((timer-0.5f)*Mathf.PI)*0.4f) + 0.6f);
 		}
 		GUI.DrawTexture(new Rect(-450,y,50,50), Game.game.powerUpTextures[index]);
-		GUI.Label(new Rect(-405,y + 15,60,60), timerInt1.ToString(), "waveHint");
+		GUI.Label(new Rect(-405,y + 15,60,60), timerSeconds.ToString(), "waveHint");
 	}
 }

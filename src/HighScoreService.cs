@@ -26,32 +26,24 @@ public class HighScoreService {
 		string encryptedBase64 = System.Convert.ToBase64String(encrypted);
 		string ivBase64 = System.Convert.ToBase64String(myDES.IV);
 
-		string encryptedPostData = "e=" + WWW.EscapeURL(encryptedBase64) + "&i=" + WWW.EscapeURL(ivBase64);
-		
-		return encryptedPostData;
+		return "e=" + WWW.EscapeURL(encryptedBase64) + "&i=" + WWW.EscapeURL(ivBase64);
 	}
 	
 	internal static string GetHighScoresURL(int durationType, int quota, int gameId)
 	{
-		string url = string.Format("http://www.highscores.example/arcade/GetHighScores.php?d={0}&q={1}&g={2}", durationType, quota, gameId);
-		
-		return url;
+		return string.Format("http://www.highscores.example/arcade/GetHighScores.php?d={0}&q={1}&g={2}", durationType, quota, gameId);
 	}
 	
 	internal static string GetSubmitHighScoreURL(string name, int score1, int score2, int gameId)
 	{
 		string postData = EncryptHighScoreEntry(name, score1, score2, gameId);
 		
-		string url = string.Format("http://www.highscores.example/arcade/SubmitHighScore.php?{0}", postData);
-		
-		return url;
+		return string.Format("http://www.highscores.example/arcade/SubmitHighScore.php?{0}", postData);
 	}
 	
 	internal static string GetGameStartURL(int gameId)
 	{
-		string url = string.Format("http://www.highscores.example/arcade/GameStart.php?g={0}", gameId);
-		
-		return url;
+		return string.Format("http://www.highscores.example/arcade/GameStart.php?g={0}", gameId);
 	}
 
 	internal static IEnumerator GameStart(int gameId)

@@ -113,7 +113,6 @@ public class SceneManager : MonoBehaviour
 
     public static bool IsLevelReady(string sceneName)
     {
-        bool levelReady = Application.CanStreamedLevelBeLoaded(sceneName);
-        return levelReady;
+        return Application.CanStreamedLevelBeLoaded(sceneName);
     }
 }
